@@ -30,11 +30,11 @@ string Use(params string[] touches)
 }
 string Screen(params string[] touches) => Use(touches).Split("----").Last();
 
-int failed = 0;
+int passed = 0, failed = 0;
 void Check(string job, bool ok)
 {
     console.WriteLine((ok ? "pass: " : "FAIL: ") + job);
-    failed += ok ? 0 : 1;
+    if (ok) passed++; else failed++;
 }
 
 string Page(string address) => $"\n[{address}]\n[Go]\n{address}\n";
@@ -54,5 +54,5 @@ Check("About's background", Screen("type txtURL example.com/news", "tap about", 
 Check("rate", Use("tap about", "tap btnRate").Contains("\nStore: review of this app\n----"));
 Check("more apps", Use("tap about", "tap btnMoreApps").Contains("\nStore: search for Sam Harlow\n"));
 
-console.WriteLine($"{12 - failed} passed, {failed} failed");
+console.WriteLine($"{passed} passed, {failed} failed");
 return failed;

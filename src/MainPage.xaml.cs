@@ -32,15 +32,19 @@ namespace PirateBrowserPhone
 
         void MainPage_Loaded(object sender, RoutedEventArgs e)
         {
+            Loaded -= MainPage_Loaded;
             webBrowser1.Navigate(new Uri(searchPage));
             webBrowser1.LoadCompleted += new LoadCompletedEventHandler(webBrowser1_LoadCompleted);
             webBrowser1.Navigated += new System.EventHandler<NavigationEventArgs>(webBrowser1_Navigated);
 
-            // The script is read once per page load and reused for every later page, so changes to
+            // The script is read on the first load and reused for every later page, so changes to
             // pirateTalk.js take effect only after restart.
             StreamResourceInfo resource = Application.GetResourceStream(new Uri("html/pirateTalk.js", UriKind.Relative));
 
-            pirateTalkJS = new StreamReader(resource.Stream).ReadToEnd();
+            using (StreamReader reader = new StreamReader(resource.Stream))
+            {
+                pirateTalkJS = reader.ReadToEnd();
+            }
             
             
         }
@@ -87,14 +91,10 @@ namespace PirateBrowserPhone
         {
             string page = txtURL.Text;
 
-            if (page.Contains("."))
+            Uri uri;
+            if (page.Contains(".") && Uri.TryCreate(page.Contains("http://") || page.Contains("https://") ? page : "http://" + page, UriKind.Absolute, out uri))
             {
-                if (!page.Contains("http://") && !page.Contains("https://"))
-                {
-                    page = "http://" + page;
-                }
-
-                this.webBrowser1.Navigate(new Uri(page));
+                this.webBrowser1.Navigate(uri);
             }
             else
             {

@@ -1,4 +1,4 @@
-// Stand-in for the Windows Phone SDK, its ad SDK and the phone itself (Host): only what the app calls.
+// Stand-in for the Windows Phone SDK, its ad SDK and the phone (Host): only what the app calls.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -123,18 +123,24 @@ namespace System.Windows.Navigation
 
     public class NavigationService
     {
-        public PhoneApplicationPage Content { get; private set; }
+        readonly Stack<PhoneApplicationPage> pages = new();
+        public PhoneApplicationPage Content => pages.Peek();
         public event EventHandler<NavigationEventArgs> Navigated;
         public event EventHandler<NavigationFailedEventArgs> NavigationFailed;
 
         public void Navigate(Uri uri)
         {
-            var xaml = XElement.Load(Application.GetResourceStream(uri).Stream);
-            var page = (PhoneApplicationPage)Activator.CreateInstance(Type.GetType(xaml.Attributes().First(a => a.Name.LocalName == "Class").Value));
+            var page = (PhoneApplicationPage)Activator.CreateInstance(typeof(Application).Assembly.GetTypes().First(t => $"/{t.Name}.xaml" == uri.OriginalString));
             page.NavigationService = this;
-            Content = page;
+            pages.Push(page);
             Navigated?.Invoke(this, new NavigationEventArgs());
             page.OnLoaded();
+        }
+
+        internal void GoBack()
+        {
+            pages.Pop();
+            Content.OnLoaded();
         }
 
         public override string ToString() => $"{Content}";
@@ -217,7 +223,6 @@ public static class Host
 {
     internal static readonly Queue<Action> Later = new();
 
-    // Opens the app on its first page, then takes a touch a line.
     public static void Main()
     {
         var app = new PirateBrowserPhone.App();
@@ -230,6 +235,8 @@ public static class Host
                 ((TextBox)Named(page, words[1])).Type(words[2]);
             else if (words[0] == "tap")
                 Named(page, line[4..]).Tap();
+            else if (line == "back")
+                app.RootFrame.GoBack();
             while (Later.Count > 0)
                 Later.Dequeue()();
             Console.WriteLine("----\n" + app.RootVisual);
@@ -238,7 +245,6 @@ public static class Host
 
     internal static FieldInfo Field(object page, string name) => page.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
 
-    // A named element, or an app bar button by its text.
     static UIElement Named(PhoneApplicationPage page, string name) =>
         (UIElement)Field(page, name)?.GetValue(page) ?? page.ApplicationBar.Children.Cast<ApplicationBarIconButton>().First(b => b.Text == name);
 }

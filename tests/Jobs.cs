@@ -1,6 +1,6 @@
 #:project ../src/Browser.csproj
 #:property PublishAot=false
-// Each job as touches on the phone. A local server, set as the proxy, answers every address.
+// Each job as touches on the phone; a local server, set as the proxy, answers every address.
 using System.Net;
 using System.Text;
 
@@ -44,12 +44,13 @@ Check("a typed address replaces the old one", Screen("type txtURL example.com/ne
 Use("type txtURL example.com/news", "tap btnGo");
 Check("Go", requests.TakeLast(2).All(r => r == "http://example.com/news"));
 Check("https kept", Screen("type txtURL https://secure.example.com/").StartsWith("\n[https://secure.example.com/]"));
-Use("type txtURL pirate ships");
-Check("words searched for", requests.Last() == "http://www.bing.com/search?q=pirate%20ships");
+Use("type txtURL pirate ships at 2.5 knots");
+Check("words searched for", requests.Last() == "http://www.bing.com/search?q=pirate%20ships%20at%202.5%20knots");
 Check("search", Screen("type txtURL example.com/news", "tap search").StartsWith(bing));
 Check("pirate talk off", Screen("tap pirate talk").Contains("Hello my friend, the mystery is yours. my = 'my friend'\n(pirate talk: /Images/Off.png)"));
 Check("pirate talk on", Screen("tap pirate talk", "tap pirate talk").Contains(pirate + "(pirate talk: /Images/On.png)"));
 Check("about", Screen("tap about") == "\n[Rate this app]\n[More apps]\n\n");
+Check("back key", Screen("type txtURL example.com/news", "tap about", "back") == Screen("type txtURL example.com/news"));
 Check("About's background", Screen("type txtURL example.com/news", "tap about", "tap LayoutRoot").StartsWith(bing));
 Check("rate", Use("tap about", "tap btnRate").Contains("\nStore: review of this app\n----"));
 Check("more apps", Use("tap about", "tap btnMoreApps").Contains("\nStore: search for Sam Harlow\n"));

@@ -35,7 +35,7 @@ namespace PirateBrowserPhone
             Loaded -= MainPage_Loaded;
             webBrowser1.Navigate(new Uri(searchPage));
             webBrowser1.LoadCompleted += new LoadCompletedEventHandler(webBrowser1_LoadCompleted);
-            webBrowser1.Navigated += new System.EventHandler<NavigationEventArgs>(webBrowser1_Navigated);
+            webBrowser1.Navigated += new EventHandler<NavigationEventArgs>(webBrowser1_Navigated);
 
             // The script is read on the first load and reused for every later page, so changes to
             // pirateTalk.js take effect only after restart.
@@ -71,7 +71,7 @@ namespace PirateBrowserPhone
 
         private void btnSearch_Click(object sender, EventArgs e)
         {
-            webBrowser1.Navigate(new System.Uri(searchPage));
+            webBrowser1.Navigate(new Uri(searchPage));
         }
 
         private void txtURL_KeyUp(object sender, KeyEventArgs e)

@@ -137,7 +137,7 @@ namespace PirateBrowserPhone
             // a reload because text already rewritten stays rewritten.
             if (isPiratizerOn)
             {
-                btn.IconUri = new Uri("/Images/Off.png", UriKind.Relative); ;
+                btn.IconUri = new Uri("/Images/Off.png", UriKind.Relative);
                 
                 isPiratizerOn = false;
                 LoadPage();
